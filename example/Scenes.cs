@@ -15,7 +15,7 @@ public static class Scenes
 
     // The Game scene's sword stack, and the swords that the hammer head overlaps while it is down.
     public static readonly List<Cd_Sword> Swords = new List<Cd_Sword>();
-    static List<Cd_Sword> overlapped = new List<Cd_Sword>();
+    static Cd_Sword[] overlapped = new Cd_Sword[0];
 
     public static void Register()
     {
@@ -86,11 +86,8 @@ public static class Scenes
     {
         var hammer = Object.FindObjectOfType<Cd_Hammer>();
         hammer.transform.position = new Vector3(x, 0, 0);
-        overlapped = Swords.Where(s => Math.Abs(s.transform.position.x - x) < 1).ToList();
-        foreach (var sword in overlapped)
-        {
-            hammer.gameObject.SendMessage("OnTriggerEnter2D", sword.GetComponent<Collider2D>());
-        }
+        overlapped = Swords.Where(s => Math.Abs(s.transform.position.x - x) < 1).ToArray();
+        Touch(hammer, "OnTriggerEnter2D", overlapped);
         hammer.hitTopSword();
     }
 
@@ -98,11 +95,17 @@ public static class Scenes
     public static void Rise()
     {
         var hammer = Object.FindObjectOfType<Cd_Hammer>();
-        foreach (var sword in overlapped)
-        {
-            hammer.gameObject.SendMessage("OnTriggerExit2D", sword.GetComponent<Collider2D>());
-        }
+        Touch(hammer, "OnTriggerExit2D", overlapped);
         hammer.transform.parent.gameObject.SendMessage("finishStrike");
+    }
+
+    // Delivers a trigger message (OnTriggerEnter2D or OnTriggerExit2D) to the hammer head for each sword.
+    public static void Touch(Cd_Hammer hammer, string message, params Cd_Sword[] swords)
+    {
+        foreach (var sword in swords)
+        {
+            hammer.gameObject.SendMessage(message, sword.GetComponent<Collider2D>());
+        }
     }
 
     public static void Wait(float seconds)

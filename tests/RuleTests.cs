@@ -4,14 +4,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-    static void Touch(Cd_Hammer hammer, string message, params Cd_Sword[] swords)
-    {
-        foreach (var sword in swords)
-        {
-            hammer.gameObject.SendMessage(message, sword.GetComponent<Collider2D>());
-        }
-    }
-
     [Fact]
     public void AccuracyBandsChangeTheSpeed()
     {
@@ -24,9 +16,9 @@ public class RuleTests : GameTest
         {
             var before = hammer.anim.speed;
             hammer.transform.position = new Vector3(offset, 0, 0);
-            Touch(hammer, "OnTriggerEnter2D", Scenes.Swords[0]);
+            Scenes.Touch(hammer, "OnTriggerEnter2D", Scenes.Swords[0]);
             hammer.hitTopSword();
-            Touch(hammer, "OnTriggerExit2D", Scenes.Swords[0]);
+            Scenes.Touch(hammer, "OnTriggerExit2D", Scenes.Swords[0]);
             Assert.Equal(before + change, hammer.anim.speed, 4);
         }
         Assert.Equal("0.00%", main.lastScoreText.text);
@@ -40,13 +32,13 @@ public class RuleTests : GameTest
         var swords = Scenes.Swords;
 
         hammer.gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Rock").AddComponent<Collider2D>());
-        Touch(hammer, "OnTriggerEnter2D", swords[2]);
-        Touch(hammer, "OnTriggerExit2D", swords[2]);
+        Scenes.Touch(hammer, "OnTriggerEnter2D", swords[2]);
+        Scenes.Touch(hammer, "OnTriggerExit2D", swords[2]);
         hammer.hitTopSword();
         Assert.Equal("0%", main.lastScoreText.text);
 
         swords[1].SetOrder(0);
-        Touch(hammer, "OnTriggerEnter2D", swords[2], swords[1], swords[0]);
+        Scenes.Touch(hammer, "OnTriggerEnter2D", swords[2], swords[1], swords[0]);
         hammer.hitTopSword();
         Assert.Equal((false, true, false), (swords[0].isStriked, swords[1].isStriked, swords[2].isStriked));
     }
