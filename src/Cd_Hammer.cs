@@ -195,6 +195,12 @@ public class Cd_Hammer : MonoBehaviour
     //for updating the speed of the hammer (and sword falls)
     public void updateSpeed(float newSpeed)
     {
+        //keep it at half speed or more, or the hammer and the timer stop
+        if (newSpeed < 0.5f)
+        {
+            newSpeed = 0.5f;
+        }
+
         //update hammer anim
         anim.speed = newSpeed;
     }

@@ -22,6 +22,15 @@ public class RuleTests : GameTest
             Assert.Equal(before + change, hammer.anim.speed, 4);
         }
         Assert.Equal("0.00%", main.lastScoreText.text);
+
+        // Strikes that keep slowing the hammer stop at half speed, so the timer still runs out.
+        for (int i = 0; i < 60; i++)
+        {
+            Scenes.Run("tap 0.5");
+        }
+        Assert.Equal(0.5f, main.speed);
+        Scenes.Wait(21);
+        Assert.Equal("0%", main.lastScoreText.text);
     }
 
     [Fact]
