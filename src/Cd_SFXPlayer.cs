@@ -30,12 +30,14 @@ public class Cd_SFXPlayer : MonoBehaviour
     //allow to play clip onced
     public void playSound(AudioClip clip)
     {
+        SFX.pitch = 1;
         SFX.PlayOneShot(clip);    
     }
 
     //or by default play (mainly for boss music)
     public void playSound()
     {
+        SFX.pitch = 1;
         SFX.Play();
     }
 
