@@ -35,8 +35,9 @@ public class Cd_MusicPlayer : MonoBehaviour
     // exec every frame
     private void Update()
     {
-        // Restarts the song if anything stopped it or swapped the clip.
-        if (!source.isPlaying)
+        // Restarts the song if anything stopped it or swapped the clip; a copy that is destroying
+        // itself plays nothing.
+        if (MusicPlayer == this && !source.isPlaying)
         {
             source.clip = song;
             source.loop = true;

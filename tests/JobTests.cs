@@ -154,7 +154,7 @@ public class JobTests : GameTest
 
         Scenes.Run("scene Game");
         Assert.Same(music, Object.FindObjectOfType<Cd_MusicPlayer>());
-        // The new Menu's copy destroys itself; left running, its Update would throw.
+        // The new Menu's copy destroys itself.
         Scenes.Run("scene Menu");
         Assert.Same(music, Cd_MusicPlayer.MusicPlayer);
 
