@@ -15,9 +15,9 @@ public class Cd_HammerManAnim : MonoBehaviour
     }
 
     // public function to set isSwing (used in make some noise screen)
-    public void setIsSwing(bool x)
+    public void setIsSwing(bool isSwing)
     {
         // The animator must have a bool parameter named exactly "isSwing".
-        anim.SetBool("isSwing", x);
+        anim.SetBool("isSwing", isSwing);
     }
 }
